@@ -1,0 +1,33 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CameraLight : MonoBehaviour
+{
+	public virtual void Start ()
+	{
+		thisTransform = transform;
+	}
+	
+	public virtual void Update ()
+	{
+		updatePosition();
+	}
+	
+	public virtual void updatePosition ()
+	{
+		Vector3 p = parentCamera.position;
+		// The light sits lightDistance below the camera and takes all three axes from it: camera y
+		// 5 gives light y 4.
+		p.y -= lightDistance;
+		Vector3 temp = thisTransform.position;
+		temp.x = p.x;
+		temp.y = p.y;
+		temp.z = p.z;
+		thisTransform.position = temp;
+	}
+	
+	public Transform parentCamera;
+	public float lightDistance = 1;
+	private Transform thisTransform;
+}

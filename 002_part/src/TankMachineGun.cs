@@ -1,0 +1,148 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Machine gun: fires every shootTimer while firing is on, with no recoil on the shooter.
+/// </summary>
+[System.Serializable]
+public class TankMachineGun : MonoBehaviour
+{
+    public ParticleEmitter muzzleFlash;
+    public ParticleEmitter hitParticles;
+
+    public int bullets = 1000;
+    public float shootTimer = 0.1f;
+    public float muzzleFlashTimer = 0.1f;
+    public float hitParticlesTimer = 0.01f;
+    public float gunRange = 5;
+    public float damage = 0.5f;
+    public float force = 50;
+    public GUITexture fireButton;
+
+    private float shootCooler;
+
+    private float muzzleFlashCooler;
+    private float hitParticlesCooler;
+    private bool firing;
+
+    //ai variables
+    private object aiScript;
+    private GameObject enemy;
+    private float attackRange;
+    private bool isAI;
+
+    //called when the script loads
+    public virtual void Start()
+    {
+        if (muzzleFlash)
+            muzzleFlash.emit = false;
+
+        if (hitParticles)
+            hitParticles.emit = false;
+
+        firing = false;
+
+        aiScript = (TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour));
+        enemy = (GameObject)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
+        attackRange = (float)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
+        isAI = (bool)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).isAI;
+    }
+
+    //called once per frame
+    public virtual void Update()
+    {
+        if (isAI)
+            fireAI();
+        else
+            firePlayer();
+
+        if (muzzleFlashCooler <= Time.time)
+        {
+            if (muzzleFlash)
+                muzzleFlash.emit = false;
+        }
+
+        if (hitParticlesCooler <= Time.time)
+        {
+            if (hitParticles)
+                hitParticles.emit = false;
+        }
+    }
+
+    //fire machine gun
+    public virtual void firePlayer()
+    {
+        int t = Input.touchCount;
+
+        if (t == 1)
+        {
+            Touch buttons = Input.GetTouch(0);
+
+            if (fireButton.HitTest(buttons.position))
+                firing = !firing;
+        }
+        else
+        {
+            // Key z fires only while held.
+            if (Input.GetKeyDown("z"))
+                firing = true;
+            if (Input.GetKeyUp("z"))
+                firing = false;
+        }
+
+        if (firing)
+            fireGun();
+    }
+
+    public virtual void fireAI()
+    {
+        enemy = (GameObject)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
+        attackRange = (float)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
+
+        if (enemy)
+        {
+            float enemyDis = (transform.position - enemy.transform.position).magnitude;
+            
+            // Uses gunRange, not attackRange, so an enemy beyond 5 units is targeted but not fired
+            // on.
+            if (enemyDis <= gunRange)
+                fireGun();
+        }
+    }
+
+    public virtual void fireGun()
+    {
+        if (shootCooler > Time.time)
+            return;
+
+        bullets--;
+
+        shootCooler = Time.time + shootTimer;
+
+        Transform gun = transform.Find("TankPivot").Find("TurretPivot").Find("MGunPivot");
+
+        //checks if gunhit something
+        RaycastHit gunHit;
+        gunHit = new RaycastHit();
+        Vector3 fwd = gun.TransformDirection(Vector3.forward);
+        Debug.DrawRay(gun.position, fwd * gunRange, Color.blue);
+
+        if (Physics.Raycast(gun.position, fwd, out gunHit, gunRange) && gunHit.rigidbody)
+        {
+            if (hitParticles)
+            {
+                hitParticles.transform.position = gunHit.point;
+                hitParticles.emit = true;
+                hitParticlesCooler = Time.time + hitParticlesTimer;
+            }
+
+            gunHit.rigidbody.AddForceAtPosition(fwd * force, gunHit.point);
+            gunHit.collider.SendMessageUpwards("doDamage", damage, SendMessageOptions.DontRequireReceiver);
+        }
+
+        if (muzzleFlash)
+            muzzleFlash.emit = true;
+
+        muzzleFlashCooler = Time.time + muzzleFlashTimer;
+    }
+}
