@@ -8,7 +8,7 @@ public bool waiting;
  public Vector3 randomPosition;
  public float moveDelay = 10;
   public float speed = 1;
-public virtual void  FixedUpdates (){
+public virtual void  FixedUpdate (){
 		if (waiting) {
 		// While waiting, the object stays snapped to that spot.
 		transform.position = randomPosition;
@@ -16,7 +16,7 @@ public virtual void  FixedUpdates (){
 		SendMessage("LerpCube"); 
 		}
 }
-	 public virtual void Updates(){
+	 public virtual void Update(){
 		if (Input.touches.Length > 0)
 		        {
 		        if (Input.touches[0].phase == TouchPhase.Moved)
