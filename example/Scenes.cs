@@ -11,6 +11,15 @@ public static class Scenes
     {
         switch (name)
         {
+            case "dog":
+                Character(typeof(RootMotionCharacterControlDOG), "idle walk gallop grazing kick rearing jump bucking playing sniff swiping");
+                break;
+            case "dragon":
+                Character(typeof(RootMotionCharacterControlDRAGON),
+                    "idle walk run fly glide takeoff fireBreath aerialattack dying swooping loopturn dive");
+                break;
+            case "horse": Character(typeof(RootMotionCharacterControlHORSE), "idle walk gallop grazing kick rearing jump bucking run"); break;
+            case "maf": Character(typeof(RootMotionCharacterControlMaf), "idle walk_loop Roar Eat run Run playing sniff swiping Snap"); break;
             case "movers": Movers(); break;
             default: throw new ArgumentException("no scene " + name + " (scenes: " + string.Join(", ", Names) + ")");
         }
@@ -31,6 +40,46 @@ public static class Scenes
         cam.transform.localRotation = Quaternion.Euler(pitch, 0, 0);
         cam.AddComponent<Camera>();
         return cam;
+    }
+
+    // Placeholder clips of 1 s: the locomotion ones carry the root bone Hips straight forward, the others hold it still.
+    static void Character(Type script, string clipNames)
+    {
+        GameObject cam = MainCamera(0, 0, -8, 0);
+        GameObject target = Make("Target", 0, 0, 10);
+        GameObject walkTo = Make("WalkToCam", 3, 0, 4);
+        GameObject character = Make("Character", 0, 0, 0);
+        Make("Hips", 0, 0, 0, character.transform);
+        Animation animation = character.AddComponent<Animation>();
+        foreach (string name in clipNames.Split(' '))
+        {
+            AnimationClip clip = new AnimationClip { name = name };
+            float travel = name == "walk" || name == "walk_loop" ? 1 : name == "run" || name == "Run" || name == "gallop" ? 3 : 0;
+            clip.SetCurve("Hips", typeof(Transform), "localPosition.z", AnimationCurve.Linear(0, 0, 1, travel));
+            animation.AddClip(clip, name);
+        }
+        character.AddComponent<AudioSource>();
+        character.AddComponent<CharacterController>();
+        character.AddComponent<RootMotionComputer>();
+        dynamic control = character.AddComponent(script);
+        control.clips = Clips("clip1", "clip2");
+        control.barks = Clips("bark1", "bark2");
+        if (script.GetField("foot") != null) control.foot = Clips("foot")[0];
+        if (script.GetField("fire") != null)
+        {
+            control.fire = Make("Fire", 0, 2, 1);
+            control.fire.active = false;
+        }
+        control.target = target;
+        control.Cam = cam.transform;
+        control.CamMain = cam.transform;
+        control.walkToCamPosition = walkTo.transform;
+        foreach (string button in new[] { "btnCome", "btnRun", "btnPlay", "btnSniff", "btnSwipe" }) Make(button, 0, 0, 0);
+    }
+
+    static List<AudioClip> Clips(params string[] names)
+    {
+        return new List<string>(names).ConvertAll(n => new AudioClip { name = n });
     }
 
     static void Movers()

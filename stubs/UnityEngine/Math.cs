@@ -100,8 +100,8 @@ namespace UnityEngine
         static float Degrees(float radians)
         {
             float d = radians * 180f / MathF.PI % 360f;
-            d = d < 0 ? d + 360f : d;
-            return d >= 359.99995f ? 0 : d;
+            if (d < 0) d += 360f;
+            return d >= 359.99995f || d == 0 ? 0 : d;
         }
 
         public static Quaternion LookRotation(Vector3 forward)
