@@ -20,6 +20,7 @@ public static class Scenes
                 break;
             case "horse": Character(typeof(RootMotionCharacterControlHORSE), "idle walk gallop grazing kick rearing jump bucking run"); break;
             case "maf": Character(typeof(RootMotionCharacterControlMaf), "idle walk_loop Roar Eat run Run playing sniff swiping Snap"); break;
+            case "tanks": Tanks(); break;
             case "movers": Movers(); break;
             default: throw new ArgumentException("no scene " + name + " (scenes: " + string.Join(", ", Names) + ")");
         }
@@ -80,6 +81,57 @@ public static class Scenes
     static List<AudioClip> Clips(params string[] names)
     {
         return new List<string>(names).ConvertAll(n => new AudioClip { name = n });
+    }
+
+    // The camera looks down from a rig turned about y alone: GameManager spawns tanks at the rig's pose.
+    static void Tanks()
+    {
+        GameObject rig = Make("CameraRig", 0, 20, 0);
+        Camera camera = MainCamera(0, 0, 0, 90, rig.transform).GetComponent<Camera>();
+        Make("Ground", 0, -0.5f, 0).AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+        GUITexture gunButton = Make("GunButton", 0, 0, 0).AddComponent<GUITexture>();
+        gunButton.pixelInset = new Rect(940, 20, 64, 64);
+        GUITexture mgunButton = Make("MGunButton", 0, 0, 0).AddComponent<GUITexture>();
+        mgunButton.pixelInset = new Rect(860, 20, 64, 64);
+        GameObject wreck = Make("DestroyedTank", 0, 0, 0);
+        wreck.active = false;
+        wreck.AddComponent<TimedObjectDestructor>().timeOut = 5;
+        Make("Smoke", 0, 1, 0, wreck.transform);
+        GameManager manager = Make("GameManager", 0, 0, 0).AddComponent<GameManager>();
+        manager.enemyTank = Tank("EnemyTank", 1, true, false, camera, wreck, gunButton, mgunButton);
+        manager.friendlyTank = Tank("FriendlyTank", 0, true, false, camera, wreck, gunButton, mgunButton);
+        manager.playerTank = Tank("PlayerTank", 0, false, true, camera, wreck, gunButton, mgunButton);
+        manager.gameCamera = rig.transform;
+    }
+
+    static Transform Tank(string name, int team, bool ai, bool leader, Camera camera, GameObject wreck, GUITexture gunButton, GUITexture mgunButton)
+    {
+        GameObject tank = Make(name, 0, 0, 0);
+        tank.active = false;
+        tank.tag = "Tank";
+        tank.AddComponent<Rigidbody>();
+        BoxCollider box = tank.AddComponent<BoxCollider>();
+        box.center = new Vector3(0, 0.5f, 0);
+        box.size = new Vector3(2, 1, 3);
+        Transform turret = Make("TurretPivot", 0, 0.2f, 0, Make("TankPivot", 0, 0.3f, 0, tank.transform).transform).transform;
+        Transform gun = Make("GunPivot", 0, 0.1f, 1.2f, turret).transform;
+        Transform mgun = Make("MGunPivot", 0.3f, 0.1f, 0.8f, turret).transform;
+        TankBehaviour behaviour = tank.AddComponent<TankBehaviour>();
+        behaviour.teamID = team;
+        behaviour.isAI = ai;
+        behaviour.isLeader = leader;
+        behaviour.rayCamera = camera;
+        behaviour.destroyedTank = wreck;
+        behaviour.armorBar = Make("ArmorBar", 0, 1.5f, 0, tank.transform).transform;
+        TankGun cannon = tank.AddComponent<TankGun>();
+        cannon.fireButton = gunButton;
+        cannon.muzzleFlash = Make("MuzzleFlash", 0, 0, 0.3f, gun).AddComponent<ParticleEmitter>();
+        cannon.hitParticles = Make("GunHit", 0, 0, 0, tank.transform).AddComponent<ParticleEmitter>();
+        TankMachineGun machineGun = tank.AddComponent<TankMachineGun>();
+        machineGun.fireButton = mgunButton;
+        machineGun.muzzleFlash = Make("MGunFlash", 0, 0, 0.3f, mgun).AddComponent<ParticleEmitter>();
+        machineGun.hitParticles = Make("MGunHit", 0, 0, 0, tank.transform).AddComponent<ParticleEmitter>();
+        return tank.transform;
     }
 
     static void Movers()

@@ -164,6 +164,7 @@ public class TankBehaviour : MonoBehaviour
         float minimumTargetDis = 99999999;
         int aux_index = 0;
         int i_index = 0;
+        collision = false;
 
         foreach (GameObject tank in go)
         {
@@ -203,10 +204,6 @@ public class TankBehaviour : MonoBehaviour
 
             if (!isAI)
                 mdc = 1f;
-            
-            // Reset for every tank in the loop, so only the last tank checked decides the final
-            // collision state.
-            collision = false;
 
             if (disBetwen < targetDis && disBetwen <= mdc)
             {
