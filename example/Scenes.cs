@@ -22,6 +22,8 @@ public static class Scenes
             case "maf": Character(typeof(RootMotionCharacterControlMaf), "idle walk_loop Roar Eat run Run playing sniff swiping Snap"); break;
             case "tanks": Tanks(); break;
             case "movers": Movers(); break;
+            case "boxes": Boxes(); break;
+            case "sticks": Sticks(); break;
             default: throw new ArgumentException("no scene " + name + " (scenes: " + string.Join(", ", Names) + ")");
         }
     }
@@ -149,5 +151,40 @@ public static class Scenes
         GUITexture texture = nav.AddComponent<GUITexture>();
         texture.pixelInset = new Rect(10, 10, 32, 32);
         nav.AddComponent<SetNav>().rightNav = texture;
+    }
+
+    // The path prefab's default clip "Take 001" carries it 10 units along x in 1 s.
+    static void Boxes()
+    {
+        GameObject path = Make("Path", 0, 0, 0);
+        path.active = false;
+        AnimationClip take = new AnimationClip { name = "Take 001" };
+        take.SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, 0, 1, 10));
+        Animation animation = path.AddComponent<Animation>();
+        animation.AddClip(take, take.name);
+        animation.clip = take;
+        GameObject boxA = Make("BoxA", 0, 0, 0), boxB = Make("BoxB", 0, 0, 0);
+        boxA.active = boxB.active = false;
+        animateBoxes spawner = Make("Spawner", 0, 0, 0).AddComponent<animateBoxes>();
+        spawner.animationPath = path;
+        spawner.theBoxes = new[] { boxA, boxB };
+        GameObject belt = Make("Belt", 0, -1, 0);
+        belt.AddComponent<Renderer>();
+        Make("Conveyor", 0, 0, 0).AddComponent<conveyorBelt>().ab = belt;
+    }
+
+    static void Sticks()
+    {
+        GameObject player = Make("Player", 0, 1, 0);
+        player.AddComponent<CharacterController>();
+        FPSWalkeriPhone walker = player.AddComponent<FPSWalkeriPhone>();
+        MouseLookiPhone yaw = player.AddComponent<MouseLookiPhone>();
+        yaw.sensitivityY = 0;
+        MouseLookiPhone pitch = Make("Head", 0, 0.8f, 0, player.transform).AddComponent<MouseLookiPhone>();
+        pitch.sensitivityX = 0;
+        iPhoneAnalogSticks sticks = Make("Sticks", 0, 0, 0).AddComponent<iPhoneAnalogSticks>();
+        sticks.fpsWalker = walker;
+        sticks.look1 = yaw;
+        sticks.look2 = pitch;
     }
 }
