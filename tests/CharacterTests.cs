@@ -8,7 +8,7 @@ using static Play;
 public class CharacterTests
 {
     static float Weight(string clip) { return Get("Character").animation[clip].weight; }
-    static float Yaw() { return Get("Character").transform.eulerAngles.y; }
+    static float Yaw() { return Get("Character").transform.rotation.eulerAngles.y; }
 
     static List<float> Times(string logged)
     {

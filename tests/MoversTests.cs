@@ -37,7 +37,7 @@ public class MoversTests
     {
         Host host = Scene("movers", "click 900 500", "run 0.05");
         Vector3 early = Pos("Ball");
-        float yaw = Get("Ball").transform.eulerAngles.y;
+        float yaw = Get("Ball").transform.rotation.eulerAngles.y;
         Assert.InRange(yaw, 1f, 89f);
         Assert.True(early.x > 0 && early.z > 0);
         Do(host, "run 5");
@@ -62,9 +62,9 @@ public class MoversTests
         Vector3 seeker = Pos("Seeker");
         Assert.InRange(seeker.x, -5f + 2f, -5f + 3f);
         Assert.Equal(seeker.x, seeker.z, 3);
-        Assert.InRange(Get("Seeker").transform.eulerAngles.y, 30f, 45f);
+        Assert.InRange(Get("Seeker").transform.rotation.eulerAngles.y, 30f, 45f);
         Do(host, "click 0 384", "run 0.017");
-        float yaw = Get("Seeker").transform.eulerAngles.y;
+        float yaw = Get("Seeker").transform.rotation.eulerAngles.y;
         Assert.InRange(yaw, 180f, 360f);
     }
 

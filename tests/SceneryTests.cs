@@ -69,14 +69,14 @@ public class SceneryTests
     public void RightStickTurnsYawAndPitchAndStopsWhenHeldOrLifted()
     {
         Host host = Scene("sticks", "touch 1 Began 600 400", "run 0.017", "touch 1 Moved 620 400 20 0", "run 0.017");
-        Assert.Equal(10f, Get("Player").transform.eulerAngles.y, 3);
+        Assert.Equal(10f, Get("Player").transform.rotation.eulerAngles.y, 3);
         Do(host, "touch 1 Moved 600 420 0 20", "run 0.017");
         Assert.Equal(350f, Get("Head").transform.localRotation.eulerAngles.x, 3);
         Do(host, "touch 1 Stationary 600 420", "run 0.1");
         Assert.Equal(350f, Get("Head").transform.localRotation.eulerAngles.x, 3);
         Do(host, "touch 1 Moved 600 420 0 20", "run 0.017", "touch 1 Ended 600 420", "run 0.1");
         Assert.Equal(340f, Get("Head").transform.localRotation.eulerAngles.x, 3);
-        Assert.Equal(10f, Get("Player").transform.eulerAngles.y, 3);
+        Assert.Equal(10f, Get("Player").transform.rotation.eulerAngles.y, 3);
     }
 
     [Fact]
@@ -84,7 +84,7 @@ public class SceneryTests
     {
         Host host = Scene("sticks", "touch 0 Began 300 300", "run 0.017", "touch 1 Began 400 300", "run 0.017",
             "touch 1 Moved 420 300 20 0", "run 0.017", "touch 2 Began 10 10", "run 0.017", "touch 2 Moved 40 30", "run 0.017");
-        Assert.Equal(0f, Get("Player").transform.eulerAngles.y, 3);
+        Assert.Equal(0f, Get("Player").transform.rotation.eulerAngles.y, 3);
         Assert.Equal(0.1f, Pos("Player").x, 4);
     }
 }

@@ -27,7 +27,7 @@ public class TankTests
         Host host = Scene("tanks", "place CameraRig 3 20 -2 45", "tap p", "run 0.1");
         GameObject player = Get("PlayerTank(Clone)");
         Assert.Equal(new Vector3(3, 0, -2), player.transform.position);
-        Assert.Equal(45f, player.transform.eulerAngles.y, 3);
+        Assert.Equal(45f, player.transform.rotation.eulerAngles.y, 3);
         Do(host, "tap e", "tap f", "run 0.017");
         Assert.NotNull(Get("EnemyTank(Clone)"));
         Assert.Null(Get("FriendlyTank(Clone)"));

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, A, D, E, F, P, W, X, Z, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, LeftShift, RightShift, Mouse0
+        A, D, E, F, P, W, X, Z, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, LeftShift, RightShift, Mouse0
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -62,7 +62,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return now.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !now.Contains(key) && before.Contains(key); }
-        public static bool GetKey(string key) { return GetKey(ToKeyCode(key)); }
         public static bool GetKeyDown(string key) { return GetKeyDown(ToKeyCode(key)); }
         public static bool GetKeyUp(string key) { return GetKeyUp(ToKeyCode(key)); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && GetKeyDown(KeyCode.Mouse0); }
@@ -79,7 +78,7 @@ namespace UnityEngine
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }
 
-    public enum iPhoneScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
+    public enum iPhoneScreenOrientation { LandscapeLeft }
 
     public static class iPhoneSettings
     {

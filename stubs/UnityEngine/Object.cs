@@ -25,10 +25,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !(o is null) && !o.destroyed; }
         public override string ToString() { return name; }
 
-        public static Object Instantiate(Object original)
-        {
-            return Copier.Copy(original, null, null);
-        }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Copier.Copy(original, position, rotation);
@@ -41,20 +37,16 @@ namespace UnityEngine
     {
         public string tag = "Untagged";
         internal bool activeSelf = true;
-        internal Transform transformComponent;
         [NonSerialized] internal List<Component> components = new List<Component>();
 
-        public GameObject(string name) : this(name, true) { }
-        internal GameObject(string name, bool register)
+        public GameObject(string name)
         {
             this.name = name;
-            transformComponent = new Transform();
-            transformComponent.owner = this;
-            components.Add(transformComponent);
-            if (register) Engine.objects.Add(this);
+            components.Add(new Transform { owner = this });
+            Engine.objects.Add(this);
         }
 
-        public Transform transform { get { return transformComponent; } }
+        public Transform transform { get { return (Transform)components[0]; } }
         public Animation animation { get { return GetComponent(typeof(Animation)) as Animation; } }
         public AudioSource audio { get { return GetComponent(typeof(AudioSource)) as AudioSource; } }
         public Rigidbody rigidbody { get { return GetComponent(typeof(Rigidbody)) as Rigidbody; } }
@@ -96,7 +88,6 @@ namespace UnityEngine
             if (!Engine.Deliver(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public static GameObject Find(string name)
         {
@@ -194,7 +185,7 @@ namespace UnityEngine
     static class Copier
     {
         // Instantiate: copies the hierarchy and its components' fields, pointing references inside the copy at the copies.
-        public static Object Copy(Object original, Vector3? position, Quaternion? rotation)
+        public static Object Copy(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject root = original is Component c0 ? c0.gameObject : (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -203,8 +194,8 @@ namespace UnityEngine
             copy.activeSelf = true;
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
-            if (position.HasValue) copy.transform.position = position.Value;
-            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             Engine.Awaken(copy);
             return map[original];
         }
