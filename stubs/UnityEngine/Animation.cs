@@ -86,7 +86,6 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        internal Animation owner;
         public string name;
         public AnimationClip clip;
         public int layer;
@@ -128,7 +127,7 @@ namespace UnityEngine
                 if (stateList == null)
                 {
                     stateList = new List<AnimationState>();
-                    for (int i = 0; i < clips.Count; i++) stateList.Add(new AnimationState { owner = this, name = names[i], clip = clips[i] });
+                    for (int i = 0; i < clips.Count; i++) stateList.Add(new AnimationState { name = names[i], clip = clips[i] });
                 }
                 return stateList;
             }
@@ -141,7 +140,7 @@ namespace UnityEngine
         {
             clips.Add(clip);
             names.Add(newName);
-            if (stateList != null) stateList.Add(new AnimationState { owner = this, name = newName, clip = clip });
+            if (stateList != null) stateList.Add(new AnimationState { name = newName, clip = clip });
         }
 
         AnimationState Named(string name)
