@@ -44,7 +44,7 @@ public class Host
         {
             Run(w);
         }
-        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is InvalidOperationException)
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is InvalidOperationException || e is InvalidCastException)
         {
             error.WriteLine("cannot do '" + line.Trim() + "': " + e.Message);
             Errors++;

@@ -18,8 +18,8 @@ public static class Scenes
                 Character(typeof(RootMotionCharacterControlDRAGON),
                     "idle walk run fly glide takeoff fireBreath aerialattack dying swooping loopturn dive");
                 break;
-            case "horse": Character(typeof(RootMotionCharacterControlHORSE), "idle walk gallop grazing kick rearing jump bucking run"); break;
-            case "maf": Character(typeof(RootMotionCharacterControlMaf), "idle walk_loop Roar Eat run Run playing sniff swiping Snap"); break;
+            case "horse": Character(typeof(RootMotionCharacterControlHORSE), "idle walk gallop grazing kick rearing jump bucking"); break;
+            case "maf": Character(typeof(RootMotionCharacterControlMaf), "idle walk_loop Roar Eat Run playing sniff swiping Snap"); break;
             case "tanks": Tanks(); break;
             case "movers": Movers(); break;
             case "boxes": Boxes(); break;

@@ -82,8 +82,11 @@ public class CharacterTests
     [Fact]
     public void DogOtherButtonsSetRunKickAndJump()
     {
-        Host host = Scene("dog", "run 10", "press btnRun", "run 0.1");
+        Host host = Scene("dog", "run 10");
+        Vector3 walking = Pos("Character");
+        Do(host, "press btnRun", "run 0.1");
         Assert.Equal(Mode.run, RootMotionCharacterControlDOG._mode);
+        Assert.True(Vector3.Distance(walking, Pos("Character")) > 10);
         Do(host, "press btnSniff", "run 0.3");
         Assert.True(Weight("kick") > 0.9f);
         Do(host, "press btnSwipe", "run 0.3");
@@ -149,6 +152,8 @@ public class CharacterTests
         Assert.Equal(Mode.walk, RootMotionCharacterControlDRAGON._mode);
         Do(host, "run 2.6");
         Assert.Null(Get("Fire"));
+        Do(host, "press btnSwipe", "run 0.5", "unpress btnSwipe", "run 0.3", "press btnSwipe", "run 2.45");
+        Assert.Null(Get("Fire"));
     }
 
     [Fact]
@@ -168,6 +173,8 @@ public class CharacterTests
     {
         Host host = Scene("horse", "run 3");
         Assert.True(Weight("walk") > 0.95f);
+        Do(host, "tap W", "run 0.1");
+        Assert.DoesNotContain("error", Log.ToString());
         Assert.True(Pos("Character").z > 0.5f);
         Do(host, "press btnRun", "run 1");
         Assert.Equal(1f, Weight("gallop"));
@@ -189,6 +196,8 @@ public class CharacterTests
         Assert.Equal(Mode.walk, RootMotionCharacterControlMaf._mode);
         Assert.True(Times("audio: foot").Count >= 2);
         Assert.True(Weight("walk_loop") > 0.9f);
+        Do(host, "tap W", "run 0.1");
+        Assert.DoesNotContain("error", Log.ToString());
         Do(host, "press btnPlay", "run 0.3");
         Assert.True(Weight("Roar") > 0.9f);
         Assert.Single(Times("audio: bark"));

@@ -158,7 +158,7 @@ public class TankTests
         TankBehaviour enemy = Spawn(host, "e", 0, 4, false);
         Do(host, "run 0.1", "hold z", "run 0.98", "release z", "run 1");
         Assert.Equal(95f, enemy.armor, 3);
-        Do(host, "touch 0 Began 880 40", "run 0.49", "touch 0 Began 880 40", "run 1");
+        Do(host, "touch 0 Began 880 40", "run 0.017", "touch 0 Stationary 880 40", "run 0.47", "touch 0 Began 880 40", "run 1");
         Assert.Equal(92.5f, enemy.armor, 3);
         enemy.transform.position = new Vector3(0, 0, 7.4f);
         Do(host, "hold z", "run 1");

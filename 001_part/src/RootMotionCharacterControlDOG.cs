@@ -197,12 +197,14 @@ public class RootMotionCharacterControlDOG : MonoBehaviour
 
 
             throttle = .03f;
+            if (_mode == Mode.run) {
+                throttle = 10.0f;
+            }
             Quaternion targetRotation = Quaternion.LookRotation(target.transform.position - transform.position);
             if (walkToCam) {
                 targetRotation = Quaternion.LookRotation(walkToCamPosition.position - transform.position);
-                // Only the x axis is compared, so the dog also sits once it has passed the point,
-                // when the distance is negative.
-                float distance = walkToCamPosition.position.x - transform.position.x;
+                // The dog sits once it is within 1 unit of the point.
+                float distance = Vector3.Distance(walkToCamPosition.position, transform.position);
                 if (distance < 1)  {
                     _mode = Mode.sit;
                 }
@@ -223,9 +225,6 @@ public class RootMotionCharacterControlDOG : MonoBehaviour
             transform.rotation = Quaternion.Slerp(transform.rotation, targetRotationStop, Time.deltaTime * throtle2);
         }
 
-        if (_mode == Mode.run) {
-            throttle = 10.0f;
-        }
         print(throttle);
 
 

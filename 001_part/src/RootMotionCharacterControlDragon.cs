@@ -125,6 +125,7 @@ public class RootMotionCharacterControlDRAGON : MonoBehaviour
 		if (gameO.name == "btnSwipe")
         {
             _mode = Mode.swipe;
+            Invoke("firebreath",1.3f);
         }
     }
 	void OnSendMessageRelease(GameObject gameO)
@@ -148,6 +149,9 @@ public class RootMotionCharacterControlDRAGON : MonoBehaviour
     //called each frame
     private void Update() 
     {
+		if(canRunSoundProcess){
+			StartCoroutine("playSound");
+		}
 		if(runningRandomMovement==false && walkToCam==false ){
 			if(_mode == Mode.walk || _mode == Mode.stop){
 				StartCoroutine("RandomMovement");
@@ -209,7 +213,6 @@ public class RootMotionCharacterControlDRAGON : MonoBehaviour
 		if(_mode == Mode.swipe){
 			
 			animation.CrossFade("fireBreath", 0.2f);
-			Invoke("firebreath",1.3f);
 		}	
 
 		if(_mode == Mode.sit ){
@@ -227,14 +230,13 @@ public class RootMotionCharacterControlDRAGON : MonoBehaviour
 			if(walkToCam){
 				print("walk to came");
 				targetRot = Quaternion.LookRotation(walkToCamPosition.position - transform.position);
-				// Only the x gap is compared; under one unit switches to sit, which plays glide.
-				if( (walkToCamPosition.position.x - transform.position.x) < 1){
+				// Within one unit of the point switches to sit, which plays glide.
+				if( Vector3.Distance(walkToCamPosition.position, transform.position) < 1){
 					_mode = Mode.sit;
 				}
-			}else{
-				//addes the rotation to the game object to make it turn
-				transform.rotation = Quaternion.Slerp(transform.rotation, targetRot, Time.deltaTime * 1);
 			}
+			//addes the rotation to the game object to make it turn
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetRot, Time.deltaTime * 1);
 		} 
 		
     }

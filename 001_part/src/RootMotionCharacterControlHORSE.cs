@@ -180,7 +180,7 @@ public List<AudioClip> barks;
 		
 		if (Input.GetKeyDown(KeyCode.W)) 
 		{
-			if (animation["walk"].weight == 0.0f || animation["run"].weight == 0.0f) 
+			if (animation["walk"].weight == 0.0f || animation["gallop"].weight == 0.0f) 
 			{
 				// Both clips restart together so that SyncLayer(1) keeps the walk and gallop
 				// strides in step.
@@ -276,18 +276,15 @@ public List<AudioClip> barks;
 				print("walk to came");
 				quatTo = Quaternion.LookRotation(walkToCamPosition.position - transform.position);
 				
-				if (walkToCamPosition.position.x - transform.position.x < 1f)
+				if (Vector3.Distance(walkToCamPosition.position, transform.position) < 1f)
 				{
 					_mode = Mode.sit;
 				}
 				
 			}
-			else
-			{
-				// A t of deltaTime covers only a small share of the remaining angle each frame, so
-				// the turn eases in.
-				transform.rotation = Quaternion.Slerp(transform.rotation, quatTo, Time.deltaTime * 1.0f);	
-			}
+			// A t of deltaTime covers only a small share of the remaining angle each frame, so
+			// the turn eases in.
+			transform.rotation = Quaternion.Slerp(transform.rotation, quatTo, Time.deltaTime * 1.0f);	
 			
 		}
 

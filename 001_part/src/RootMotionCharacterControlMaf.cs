@@ -171,9 +171,9 @@ public class RootMotionCharacterControlMaf : MonoBehaviour {
 	  }
 
 	  if (Input.GetKeyDown(KeyCode.W)){
-	  	if (animation["walk_loop"].weight == 0 || animation["run"].weight == 0){
+	  	if (animation["walk_loop"].weight == 0 || animation["Run"].weight == 0){
 		  	animation["walk_loop"].normalizedTime = 0;
-		  	animation["run"].normalizedTime = 0;
+		  	animation["Run"].normalizedTime = 0;
 	  	}
 	  }
 
@@ -189,9 +189,8 @@ public class RootMotionCharacterControlMaf : MonoBehaviour {
 			if (walkToCam){
 				targetRotation = Quaternion.LookRotation(walkToCamPosition.position - transform.position);
 
-				// Only the x distance is checked, so the creature sits once it is within 1 unit of
-				// the target or past it on x.
-				if (walkToCamPosition.position.x - transform.position.x < 1){
+				// The creature sits once it is within 1 unit of the point.
+				if (Vector3.Distance(walkToCamPosition.position, transform.position) < 1){
 					_mode = Mode.sit;
 				}
 			}

@@ -7,6 +7,6 @@ public Vector3 offset;
 
     public virtual void Update() {
     // Copies position only, not rotation; objectToFollow must be assigned.
-    transform.position = objectToFollow.position;
+    transform.position = objectToFollow.position + offset;
     }
 }

@@ -107,6 +107,8 @@ public class TankBehaviour : MonoBehaviour
                     // but moving is still set.
                     if (d > minimumDistanceToMove)
                         targetPosition = hit.point;
+                    targetPosition.y = transform.position.y;
+                    totalTargetDistance = Vector3.Distance(targetPosition, transform.position);
                     moving = true;
                 }
             }

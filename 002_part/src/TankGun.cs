@@ -76,7 +76,7 @@ public class TankGun : MonoBehaviour
         {
             Touch buttons = Input.GetTouch(0);
             
-            if (fireButton.HitTest(buttons.position))
+            if (buttons.phase == TouchPhase.Began && fireButton.HitTest(buttons.position))
                 fireGun();
         }
         else if (Input.GetKeyDown("x"))

@@ -78,7 +78,7 @@ public class TankMachineGun : MonoBehaviour
         {
             Touch buttons = Input.GetTouch(0);
 
-            if (fireButton.HitTest(buttons.position))
+            if (buttons.phase == TouchPhase.Began && fireButton.HitTest(buttons.position))
                 firing = !firing;
         }
         else
