@@ -98,7 +98,6 @@ public class TankBehaviour : MonoBehaviour
 
                 Ray ray = rayCamera.ScreenPointToRay(new Vector3(r.position.x, r.position.y));
                 RaycastHit hit;
-                hit = new RaycastHit();
 
                 if (Physics.Raycast(ray, out hit))
                 {
@@ -431,8 +430,7 @@ public class TankBehaviour : MonoBehaviour
         armor = 0;
 
         Transform tankPivot = transform.Find("TankPivot");
-        GameObject tank = (GameObject)Instantiate((UnityEngine.Object)destroyedTank, tankPivot.position,
-                                                  tankPivot.rotation);
+        Instantiate(destroyedTank, tankPivot.position, tankPivot.rotation);
 
         Destroy(gameObject);
     }

@@ -38,12 +38,12 @@ public class TankGun : MonoBehaviour
         if (hitParticles)
             hitParticles.emit = false;
 
-        aiScript = (TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour));
+        aiScript = gameObject.GetComponent(typeof(TankBehaviour));
         // Only read at start, when targetEnemy is still null; fireAI refreshes it each frame.
-        enemy = (GameObject)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
-        attackRange = (float)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
+        enemy = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
+        attackRange = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
         // isAI is cached once, so changing it on TankBehaviour later has no effect here.
-        isAI = (bool)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).isAI;
+        isAI = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).isAI;
     }
 
     //called once per frame
@@ -86,8 +86,8 @@ public class TankGun : MonoBehaviour
     //AI fires tank gun
     public virtual void fireAI()
     {
-        enemy = (GameObject)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
-        attackRange = (float)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
+        enemy = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
+        attackRange = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
 
         if (enemy)
         {
@@ -111,7 +111,6 @@ public class TankGun : MonoBehaviour
 
         //checks if gunhit something
         RaycastHit gunHit;
-        gunHit = new RaycastHit();
         Vector3 fwd = gun.TransformDirection(Vector3.forward);
         Debug.DrawRay(gun.position, fwd * gunRange, Color.blue);
         

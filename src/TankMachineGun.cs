@@ -42,10 +42,10 @@ public class TankMachineGun : MonoBehaviour
 
         firing = false;
 
-        aiScript = (TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour));
-        enemy = (GameObject)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
-        attackRange = (float)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
-        isAI = (bool)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).isAI;
+        aiScript = gameObject.GetComponent(typeof(TankBehaviour));
+        enemy = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
+        attackRange = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
+        isAI = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).isAI;
     }
 
     //called once per frame
@@ -96,8 +96,8 @@ public class TankMachineGun : MonoBehaviour
 
     public virtual void fireAI()
     {
-        enemy = (GameObject)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
-        attackRange = (float)((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
+        enemy = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).targetEnemy;
+        attackRange = ((TankBehaviour)gameObject.GetComponent(typeof(TankBehaviour))).attackRange;
 
         if (enemy)
         {
@@ -123,7 +123,6 @@ public class TankMachineGun : MonoBehaviour
 
         //checks if gunhit something
         RaycastHit gunHit;
-        gunHit = new RaycastHit();
         Vector3 fwd = gun.TransformDirection(Vector3.forward);
         Debug.DrawRay(gun.position, fwd * gunRange, Color.blue);
 
