@@ -83,20 +83,20 @@ public class TankBehaviour : MonoBehaviour
         if (destroyed)
             return;
         
-        int z = Input.touchCount;
-        if (z == 1 && !isAI)
+        int touchCount = Input.touchCount;
+        if (touchCount == 1 && !isAI)
         {
-            Touch r = Input.GetTouch(0);
-            GUITexture mgun_fireButton = ((TankGun)transform.GetComponent(typeof(TankGun))).fireButton;
-            GUITexture gun_fireButton = ((TankMachineGun)transform.GetComponent(typeof(TankMachineGun))).fireButton;
+            Touch touch = Input.GetTouch(0);
+            GUITexture gun_fireButton = ((TankGun)transform.GetComponent(typeof(TankGun))).fireButton;
+            GUITexture mgun_fireButton = ((TankMachineGun)transform.GetComponent(typeof(TankMachineGun))).fireButton;
 
             // A touch on either fire button must not also count as a move order.
-            if (!mgun_fireButton.HitTest(r.position) && !gun_fireButton.HitTest(r.position))
+            if (!gun_fireButton.HitTest(touch.position) && !mgun_fireButton.HitTest(touch.position))
             {
                 targetPosition = transform.position;
                 moving = false;
 
-                Ray ray = rayCamera.ScreenPointToRay(new Vector3(r.position.x, r.position.y));
+                Ray ray = rayCamera.ScreenPointToRay(new Vector3(touch.position.x, touch.position.y));
                 RaycastHit hit;
 
                 if (Physics.Raycast(ray, out hit))
@@ -196,17 +196,17 @@ public class TankBehaviour : MonoBehaviour
             }
 
             Transform pivot = transform.Find("TankPivot");
-            // Point one unit ahead of the body; a tank within mdc of it and nearer than the tank's
-            // centre counts as blocking.
+            // Point one unit ahead of the body; a tank within blockingDistance of it and nearer than
+            // the tank's centre counts as blocking.
             Vector3 direction = pivot.position + pivot.rotation * Vector3.forward;
             Debug.DrawLine(pivot.position, direction, Color.cyan);
             float disBetwen = (direction - tank.transform.position).magnitude;
-            float mdc = 3f;
+            float blockingDistance = 3f;
 
             if (!isAI)
-                mdc = 1f;
+                blockingDistance = 1f;
 
-            if (disBetwen < targetDis && disBetwen <= mdc)
+            if (disBetwen < targetDis && disBetwen <= blockingDistance)
             {
                 moving = false;
                 // Halved once per blocking tank per 0.5 s pass.

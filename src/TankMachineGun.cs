@@ -72,13 +72,13 @@ public class TankMachineGun : MonoBehaviour
     //fire machine gun
     public virtual void firePlayer()
     {
-        int t = Input.touchCount;
+        int touchCount = Input.touchCount;
 
-        if (t == 1)
+        if (touchCount == 1)
         {
-            Touch buttons = Input.GetTouch(0);
+            Touch touch = Input.GetTouch(0);
 
-            if (buttons.phase == TouchPhase.Began && fireButton.HitTest(buttons.position))
+            if (touch.phase == TouchPhase.Began && fireButton.HitTest(touch.position))
                 firing = !firing;
         }
         else
