@@ -220,9 +220,9 @@ public class RootMotionCharacterControlDOG : MonoBehaviour
         if (_mode == Mode.stop) {
             // A new random factor each frame makes turning toward the camera ease in at an uneven
             // rate.
-            float throtle2 = Random.Range(0.3f, 1.0f); 
+            float turnRate = Random.Range(0.3f, 1.0f); 
             Quaternion targetRotationStop = Quaternion.LookRotation(CamMain.transform.position  - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotationStop, Time.deltaTime * throtle2);
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotationStop, Time.deltaTime * turnRate);
         }
 
         print(throttle);

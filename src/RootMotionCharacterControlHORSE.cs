@@ -151,7 +151,7 @@ public List<AudioClip> barks;
 	{
 
 		if(runningRandomMovement==false && walkToCam==false){
-			if((int)_mode == 0 || _mode==Mode.stop){
+			if(_mode == Mode.walk || _mode==Mode.stop){
 				StartCoroutine("RandomMovement");				
 			}
 		}
@@ -189,7 +189,7 @@ public List<AudioClip> barks;
 			}
 		}
 		
-		if(Input.GetKey(KeyCode.W) || (int)_mode == 0)
+		if(Input.GetKey(KeyCode.W) || _mode == Mode.walk)
 		{
 			velocity = 1;
 		}
@@ -266,7 +266,7 @@ public List<AudioClip> barks;
 		//look at player
 		
 		//mode walk or run
-		if ((int)_mode == 0 || _mode == Mode.run)
+		if (_mode == Mode.walk || _mode == Mode.run)
 		{
 			//look at target position
 			Quaternion quatTo = Quaternion.LookRotation(target.transform.position - transform.position);
