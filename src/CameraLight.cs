@@ -20,11 +20,7 @@ public class CameraLight : MonoBehaviour
 		// The light sits lightDistance below the camera and takes all three axes from it: camera y
 		// 5 gives light y 4.
 		p.y -= lightDistance;
-		Vector3 temp = thisTransform.position;
-		temp.x = p.x;
-		temp.y = p.y;
-		temp.z = p.z;
-		thisTransform.position = temp;
+		thisTransform.position = p;
 	}
 	
 	public Transform parentCamera;

@@ -13,10 +13,8 @@ public class CameraMovement : MonoBehaviour
 	public virtual void moveCamera ()
 	{
 		// Frame-rate independent: at speed 0.5 the camera moves 0.5 units along x per second.
-		float amount = Time.deltaTime * speed;
-		float newPos = transform.position.x + amount;
 		Vector3 temp = transform.position;
-		temp.x = newPos;
+		temp.x += Time.deltaTime * speed;
 		transform.position = temp;
 	}
 	public float speed = 0.5f;

@@ -31,10 +31,9 @@ public class ClickToMove : MonoBehaviour
 		// Each frame covers Time.deltaTime * smooth of the remaining gap: smooth 5 at 60 fps moves
 		// 1/12 of it, and 1 or more snaps to the target.
 		transform.position = Vector3.Lerp(transform.position, targetPosition, Time.deltaTime * smooth);
-		float newPos = -1.495814f;
 		// Height is forced after the lerp, so the lerp never changes it.
 		Vector3 temp = transform.position;
-		temp.y = newPos;
+		temp.y = -1.495814f;
 		transform.position = temp;
 	}
 }

@@ -26,13 +26,12 @@ public class MoveToGameObject : MonoBehaviour {
 			
 		}
 		// A fresh turn rate from 0.3 to 1 each frame makes the turn toward target uneven.
-		float rndNr;
-		rndNr = Random.Range(0.3f, 1.0f);
+		float turnRate = Random.Range(0.3f, 1.0f);
 		// Movement always heads to target, not the clicked point; the 0.1 factor closes about
 		// 1/600 of the gap per frame at 60 fps.
 		transform.position = Vector3.Lerp(transform.position, target.transform.position, Time.deltaTime * 0.1f);
 		Quaternion targetRotation = Quaternion.LookRotation(target.transform.position - transform.position);
-		transform.rotation = Quaternion.Slerp (transform.rotation, targetRotation, Time.deltaTime * rndNr);
+		transform.rotation = Quaternion.Slerp (transform.rotation, targetRotation, Time.deltaTime * turnRate);
 	}
 
 }
