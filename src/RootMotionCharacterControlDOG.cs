@@ -169,7 +169,6 @@ public class RootMotionCharacterControlDOG : MonoBehaviour
         if (canRunCatProcess) {
             StartCoroutine("randomCatMovement");
         }
-        float currentSpeed = 0;
         if (Input.GetKey(KeyCode.A)) {
             transform.Rotate(Vector3.down, turningSpeed * Time.deltaTime);
         }
@@ -211,7 +210,6 @@ public class RootMotionCharacterControlDOG : MonoBehaviour
                 
             }
            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * 1f);
-           currentSpeed = 1;
             animation.CrossFade("walk", 0.2f);
             Vector3 forward = transform.TransformDirection(Vector3.forward) * throttle;
             character.Move(forward);

@@ -161,8 +161,6 @@ public class TankBehaviour : MonoBehaviour
         updateFormationTime = Time.time + 0.5f;
 
         GameObject[] go = GameObject.FindGameObjectsWithTag("Tank");
-        GameObject targetTank = null;
-        float minimumTargetDis = 99999999;
         int aux_index = 0;
         int i_index = 0;
         collision = false;
@@ -345,7 +343,6 @@ public class TankBehaviour : MonoBehaviour
             dir = Quaternion.LookRotation(targetEnemy.transform.position - transform.position);
 
         Transform turretPivot = tankPivot.Find("TurretPivot");
-        Quaternion q = turretPivot.rotation;
 
         Quaternion q2 = Quaternion.Slerp(turretPivot.rotation, dir, Time.deltaTime * turretRotate);
         // Only yaw comes from the slerp; pitch and roll follow the hull so the turret stays level
@@ -355,7 +352,6 @@ public class TankBehaviour : MonoBehaviour
         turretPivot.rotation = q2;
 
         Transform mgPivot = turretPivot.Find("MGunPivot");
-        q = mgPivot.rotation;
 
         q2 = Quaternion.Slerp(mgPivot.rotation, dir, Time.deltaTime * machineGunRotate);
         q2.eulerAngles = new Vector3(tankPivot.rotation.eulerAngles.x, q2.eulerAngles.y,
