@@ -1,4 +1,4 @@
-// The host's part: one scene, the commands of ../shared/example.md, and `show`.
+// The host's part: one scene, the commands listed in the README, and `show`.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The scenes, built in code from placeholder objects carrying the project's real components (../shared/example.md).
+// The scenes, built in code from placeholder objects carrying the project's real components.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
